@@ -119,6 +119,11 @@ public static class Host
             }
             return;
         }
+        if (player == null)
+        {
+            Console.WriteLine("scene " + Engine.sceneName + " holds none of the game's scripts");
+            return;
+        }
         var firstObject = Engine.objects.FirstOrDefault();
         var isKey = Enum.TryParse(words[0], out KeyCode key) && Enum.IsDefined(key);
         if (words[0] == "touch")

@@ -246,7 +246,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> toAwake = new List<MonoBehaviour>();
         internal static readonly List<(GameObject, float)> destroyAt = new List<(GameObject, float)>();
         internal static string levelToLoad;
-        public static float time;
+        internal static float time;
         public static string sceneName;
         public static Action<string> sceneLoader;
 
