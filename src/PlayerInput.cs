@@ -449,13 +449,12 @@ public class PlayerInput : MonoBehaviour {
 
     # region SuperWeapons
     /// <summary>
-    /// The ammo count is decremented without checking it first. The only guard against firing with
-    /// none left is UpdateSuperWeapons hiding the button, so the G and R keys can push the count
-    /// below zero.
+    /// A weapon fires only while its ammo count is above zero, so neither its key nor its button
+    /// can push the count below zero.
     /// </summary>
     private void MovementGranade()
     {
-        if (!isHitting && !isDunking && !isSuperWeapon && !gameController.GameFinished)
+        if (!isHitting && !isDunking && !isSuperWeapon && !gameController.GameFinished && superWeaponGranade > 0)
         {
             isHitting = true;
             superWeaponGranade -= 1;
@@ -467,7 +466,7 @@ public class PlayerInput : MonoBehaviour {
 
     private void MovementRocket()
     {
-        if (!isHitting && !isDunking && !isSuperWeapon && !gameController.GameFinished)
+        if (!isHitting && !isDunking && !isSuperWeapon && !gameController.GameFinished && superWeaponRocket > 0)
         {
             isHitting = true;
             superWeaponRocket -= 1;
@@ -490,7 +489,7 @@ public class PlayerInput : MonoBehaviour {
     {
         // The flamethrower is the only weapon that sets isSuperWeapon, which blocks jumping,
         // dunking and the other weapons until FinishedWithFlamethrowerFire runs.
-        if (!isHitting && !isJumping && !isDunking && !isSuperWeapon && !gameController.GameFinished)
+        if (!isHitting && !isJumping && !isDunking && !isSuperWeapon && !gameController.GameFinished && superWeaponFlamethrower > 0)
         {
             superWeaponFlamethrower -= 1;
             uiController.UpdateSuperWeapons();

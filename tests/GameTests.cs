@@ -109,6 +109,7 @@ public class GameTests
         Assert.True(Shown(button));
         Play(fire);
         Assert.False(Shown(button));
+        Play("swing-over", fire);
         Assert.Equal(1, Triggers("Arm", trigger));
     }
 
@@ -123,6 +124,8 @@ public class GameTests
         Play("FinishedWithFlamethrowerFire", "UpArrow");
         Assert.True(Player.armSprite.enabled);
         Assert.Equal(1, Triggers("PlayerObject", "Jump"));
+        Play("wait 1", "F");
+        Assert.Equal(0, Player.SuperWeaponFlamethrower);
     }
 
     [Fact]
