@@ -211,9 +211,13 @@ public class UIController : MonoBehaviour
 
     public void ButtonLeaderboard()
     {
-        // Unlike score submission, this does not check whether the object exists.
-        LeaderboardEngine leaderBoard = GameObject.Find("LeaderboardObject").GetComponent<LeaderboardEngine>();
-        leaderBoard.ShowLeaderboard(0);
+        // As with score submission, the leaderboard is shown only when its object exists.
+        var ledgerboardObject = GameObject.Find("LeaderboardObject");
+        if (ledgerboardObject != null)
+        {
+            LeaderboardEngine leaderBoard = ledgerboardObject.GetComponent<LeaderboardEngine>();
+            leaderBoard.ShowLeaderboard(0);
+        }
     }
     # endregion
 
