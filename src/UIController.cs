@@ -161,10 +161,10 @@ public class UIController : MonoBehaviour
         gameOverUI.SetActive(true);
 
         // The leaderboard object may be absent, so submission is skipped when it is not found.
-        var ledgerboardObject = GameObject.Find("LeaderboardObject");
-        if (ledgerboardObject != null)
+        var leaderboardObject = GameObject.Find("LeaderboardObject");
+        if (leaderboardObject != null)
         {
-            var leaderboard = ledgerboardObject.GetComponent<LeaderboardEngine>(); //gets the leaderboard component
+            var leaderboard = leaderboardObject.GetComponent<LeaderboardEngine>(); //gets the leaderboard component
             leaderboard.SubmitToLeaderboard(playerScore, 0);
         }
     }
@@ -212,11 +212,11 @@ public class UIController : MonoBehaviour
     public void ButtonLeaderboard()
     {
         // As with score submission, the leaderboard is shown only when its object exists.
-        var ledgerboardObject = GameObject.Find("LeaderboardObject");
-        if (ledgerboardObject != null)
+        var leaderboardObject = GameObject.Find("LeaderboardObject");
+        if (leaderboardObject != null)
         {
-            LeaderboardEngine leaderBoard = ledgerboardObject.GetComponent<LeaderboardEngine>();
-            leaderBoard.ShowLeaderboard(0);
+            LeaderboardEngine leaderboard = leaderboardObject.GetComponent<LeaderboardEngine>();
+            leaderboard.ShowLeaderboard(0);
         }
     }
     # endregion
@@ -276,10 +276,10 @@ public class UIController : MonoBehaviour
         bossUI.SetActive(false);
         wonUI.SetActive(true);
 
-        var ledgerboardObject = GameObject.Find("LeaderboardObject");
-        if (ledgerboardObject != null)
+        var leaderboardObject = GameObject.Find("LeaderboardObject");
+        if (leaderboardObject != null)
         {
-            var leaderboard = ledgerboardObject.GetComponent<LeaderboardEngine>(); //gets the leaderboard component
+            var leaderboard = leaderboardObject.GetComponent<LeaderboardEngine>(); //gets the leaderboard component
             leaderboard.SubmitToLeaderboard(playerScore, 0);
         }
     }
