@@ -533,8 +533,8 @@ public class PlayerInput : MonoBehaviour {
                 PlayerHitted(bottleDamage);
                 Destroy(col.gameObject);
                 // The crash effect uses bloodPrefab's rotation, not bottleCrashPrefab's.
-                GameObject bloodSpawn = Instantiate(bottleCrashPrefab, gameObject.transform.position + new Vector3(1f, 0.4f, 0f), bloodPrefab.transform.rotation) as GameObject;
-                Destroy(bloodSpawn, 1.5f);
+                GameObject bottleCrashSpawn = Instantiate(bottleCrashPrefab, gameObject.transform.position + new Vector3(1f, 0.4f, 0f), bloodPrefab.transform.rotation) as GameObject;
+                Destroy(bottleCrashSpawn, 1.5f);
                 audioSource.PlayOneShot(sfxBottleCrash);
             }
         }
